@@ -88,6 +88,8 @@ public class MainMenuScript : MonoBehaviour
         // Set cursor free from degenerative entropy
         if (Cursor.lockState != CursorLockMode.None)
             Cursor.lockState = CursorLockMode.None;
+
+        eventSystem = FindObjectOfType<EventSystem>();
     }
 
     private void LoadSettings()

@@ -18,7 +18,7 @@ public enum EnemyType {
 /// </summary>
 public enum ProjectileType
 {
-	player,
+	bullet,
 	enemy,
 	rocket,
 	grenade
@@ -29,7 +29,7 @@ public enum ProjectileType
 /// </summary>
 public enum WeaponType
 {
-	melee,
+	knife,
 	pistol,
 	shotgun,
 	rifle,
@@ -54,4 +54,13 @@ public enum AestheticSet
 	Darker,
 	Green,
 	PoisonGreen
+}
+
+/// <summary>
+/// Build indices of the scenes that the menu loads by name.
+/// </summary>
+public enum SceneList
+{
+	Intro = 1,
+	SewerLevelEndless = 2
 }

@@ -1,0 +1,2 @@
+// Stand-in for the engine's UnityEngine.Serialization namespace; the scripts use none of it.
+namespace UnityEngine.Serialization { }
