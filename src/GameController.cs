@@ -109,9 +109,13 @@ public class GameController : Singleton<GameController>
     /// </summary>
     public void AddRage(bool kill)
     {
-        if (kill && !rageOn && ++rage >= rageKills)
+        if (kill && !rageOn)
         {
-            StartCoroutine(Rage());
+            rage++;
+            if (rage >= rageKills)
+            {
+                StartCoroutine(Rage());
+            }
         }
     }
 

@@ -1,7 +1,6 @@
-using System.Collections;
 using UnityEngine;
 
-public class HealthPickup : MonoBehaviour
+public class HealthPickup : Pickup
 {
     public int healthAmount = 25;
 
@@ -13,15 +12,5 @@ public class HealthPickup : MonoBehaviour
             GameController.Instance.playerHealth = Mathf.Min(GameController.Instance.playerHealth + healthAmount, GameController.Instance.maxHealth);
             StartCoroutine(PlaySoundAndDelete());
         }
-    }
-
-    IEnumerator PlaySoundAndDelete()
-    {
-        AudioSource sound = GetComponent<AudioSource>();
-        sound.Play();
-        GetComponent<Collider>().enabled = false;
-        GetComponentInChildren<MeshRenderer>().enabled = false;
-        yield return new WaitForSeconds(sound.clip.length);
-        Destroy(gameObject);
     }
 }

@@ -1,21 +1,10 @@
-using System.Collections;
 using UnityEngine;
 
-public class KeyScript : MonoBehaviour
+public class KeyScript : Pickup
 {
     public void PickUp()
     {
         GameController.Instance.playerHasKey = true;
         StartCoroutine(PlaySoundAndDelete());
-    }
-
-    IEnumerator PlaySoundAndDelete()
-    {
-        AudioSource sound = GetComponent<AudioSource>();
-        sound.Play();
-        GetComponent<Collider>().enabled = false;
-        GetComponentInChildren<MeshRenderer>().enabled = false;
-        yield return new WaitForSeconds(sound.clip.length);
-        Destroy(gameObject);
     }
 }

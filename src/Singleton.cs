@@ -15,11 +15,12 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             if (instance == null)
             {
                 instance = FindObjectOfType<T>();
-            }
-            if (instance == null)
-            {
-                // Named and tagged after its type, like the scene's own, so the menu still removes it.
-                instance = new GameObject(typeof(T).Name) { tag = typeof(T).Name }.AddComponent<T>();
+                if (instance == null)
+                {
+                    // Named and tagged after its type, like the scene's own, so the menu still
+                    // removes it.
+                    instance = new GameObject(typeof(T).Name) { tag = typeof(T).Name }.AddComponent<T>();
+                }
             }
             return instance;
         }

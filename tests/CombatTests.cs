@@ -10,7 +10,7 @@ public class CombatTests : Play
         Endless();
         Transform body = Host.Find("Player").transform, camera = Host.Find("MainCamera").transform;
         Run("axis Mouse X 10", "axis Mouse Y 100", "frames 1", "axis Mouse X 0", "axis Mouse Y 0");
-        Assert.Equal(20, body.eulerAngles.y, 2);
+        Assert.Equal(20, body.localEulerAngles.y, 2);
         Assert.Equal(280, camera.localEulerAngles.x, 2);
         DataController.invertMouse = true;
         Run("axis Mouse Y 100", "frames 1");
@@ -87,13 +87,13 @@ public class CombatTests : Play
         Assert.Equal(3, shots.Length);
         Assert.All(shots, s => Assert.Equal(40, s.GetComponent<Rigidbody>().velocity.z, 3));
 
-        Run("touch Bullet(Clone) Zombie");
         GameObject used = Host.Find("Bullet(Clone)");
-        Assert.True(used.activeSelf);
+        Run("touch Bullet(Clone) Zombie");
+        Assert.False(used.activeSelf);
         Run("frames 20");
         Fire();
         Assert.True(used.activeSelf);
-        Assert.Equal(3, Object.FindObjectsOfType<ProjectileScript>().Length);
+        Assert.Equal(3, Object.FindObjectsOfType<ProjectileScript>(true).Length);
     }
 
     [Fact]

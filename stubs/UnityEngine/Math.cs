@@ -138,8 +138,6 @@ namespace UnityEngine
         Num.Quaternion Numerics => new Num.Quaternion(x, y, z, w);
 
         static Quaternion From(Num.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
     }
 
     public static class Mathf

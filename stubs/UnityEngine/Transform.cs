@@ -60,12 +60,6 @@ namespace UnityEngine
             set => localRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         public Vector3 up => rotation * Vector3.up;
 
         public Vector3 forward => rotation * Vector3.forward;
