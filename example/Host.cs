@@ -130,10 +130,11 @@ public static class Host
         b.SendMessage(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? ca : new Collision(ca));
     }
 
-    /// <summary>Prints the object's components with their public fields and values.</summary>
+    /// <summary>Prints the object's position, rotation and scale, and its components' public fields.</summary>
     static void Show(GameObject go)
     {
-        Console.WriteLine(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position);
+        Console.WriteLine(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.position
+            + " rotation " + go.transform.rotation.eulerAngles + " scale " + go.transform.localScale);
         foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             Console.WriteLine("  " + c.GetType().Name);

@@ -117,7 +117,7 @@ public static class Scenes
         drop.AddComponent<HealthPickup>();
         drop.isPrefab = true;
 
-        // The player, its camera and one weapon of each type; the pistol is held.
+        // The player, its camera, one weapon of each type (the knife held) and a pickup for each gun.
         GameObject player = Obj("Player", null, 0, 0.9f, 0);
         player.tag = "Player";
         player.layer = LayerMask.NameToLayer("Player");
@@ -160,7 +160,12 @@ public static class Scenes
             weapon.meleeDamage = 25;
             weapon.meleeHit = Clip("hit", 0.2f);
             weapon.meleeHitMisc = Clip("thud", 0.2f);
-            weapon.gameObject.SetActive(type == WeaponType.pistol);
+            weapon.gameObject.SetActive(type == WeaponType.knife);
+            if (type == WeaponType.knife) continue;
+            var pickup = Pickup(type + "Pickup", 4 * (int)type - 14, -10).AddComponent<WeaponPickup>();
+            pickup.WeaponType = type;
+            pickup.AmmoCount = 10;
+            pickup.weaponPickup = true;
         }
         Hud(campaign);
         new GameObject("WeaponFinder").AddComponent<PlayerWeaponFinder>().EnableForCampaign = campaign;
@@ -211,10 +216,6 @@ public static class Scenes
         var ammo = Pickup("AmmoPickup", 5, 0).AddComponent<WeaponPickup>();
         ammo.WeaponType = WeaponType.pistol;
         ammo.AmmoCount = 20;
-        var shotgun = Pickup("ShotgunPickup", -5, 0).AddComponent<WeaponPickup>();
-        shotgun.WeaponType = WeaponType.shotgun;
-        shotgun.AmmoCount = 10;
-        shotgun.weaponPickup = true;
         Pickup("HealthPickup", 5, 5).AddComponent<HealthPickup>();
         Pickup("Key", -5, 5).AddComponent<KeyScript>();
         GameObject bonus = Pickup("BonusAmmo", 5, -5);

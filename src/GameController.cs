@@ -23,7 +23,7 @@ public class GameController : Singleton<GameController>
     public int[] startingAmmo = { 1, 50, 0, 0, 0, 0, 0 };
     public int[] maxAmmo = { 1, 200, 50, 300, 30, 20, 20 };
     public int[] ammo;
-    public WeaponType heldWeapon = WeaponType.pistol;
+    public WeaponType heldWeapon = WeaponType.knife;
     public AudioSource weaponClickSound;
 
     [Header("Rage")]
@@ -142,5 +142,6 @@ public class GameController : Singleton<GameController>
         rage = 0;
         rageOn = false;
         ammo = (int[])startingAmmo.Clone();
+        heldWeapon = WeaponType.knife;
     }
 }

@@ -227,15 +227,14 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The scene is captured before the reset so the same build index reloads. PauseHandler is
-    /// expected to be unpausing here, which restores timeScale 1 and locks the cursor before the
-    /// reload.
+    /// The scene is captured before the reset so the same build index reloads. From the death
+    /// screen PauseHandler pauses rather than unpauses, so the pause is cleared after it.
     /// </summary>
     public void RetryLevel(){
         Scene scene = SceneManager.GetActiveScene();
         GameController.Instance.ResetGameController();
-        DataController.gamePaused = false;
         PauseHandler();
+        DataController.gamePaused = false;
         SceneManager.LoadScene(scene.buildIndex);
     }
 

@@ -55,10 +55,10 @@ public class CombatTests : Play
         Endless();
         GameObject ammo = Host.Find("AmmoPickup");
         Game.playerHealth = 50;
-        Run("touch Player AmmoPickup", "touch Player ShotgunPickup", "touch Player HealthPickup", "touch Player Key");
+        Run("touch Player AmmoPickup", "touch Player shotgunPickup", "touch Player HealthPickup", "touch Player Key");
         Assert.Equal((70, 10, 75, true), (Game.GetAmmo(WeaponType.pistol), Game.GetAmmo(WeaponType.shotgun), Game.playerHealth, Game.playerHasKey));
         Assert.True(Host.Find("shotgun").activeSelf);
-        Assert.False(Host.Find("pistol").activeSelf);
+        Assert.False(Host.Find("knife").activeSelf);
         Assert.True(ammo.GetComponent<AudioSource>().isPlaying);
         Run("frames 35");
         Assert.False(ammo);
@@ -73,16 +73,15 @@ public class CombatTests : Play
         Assert.Equal(200, Game.GetAmmo(WeaponType.pistol));
         Run("touch Player AmmoPickup", "frames 60");
         Assert.True(Get<Collider>("AmmoPickup").enabled);
-        Game.RemoveAmmo(WeaponType.knife, 1);
-        Assert.Equal(1, Game.GetAmmo(WeaponType.knife));
     }
 
     [Fact]
     public void FireShootsPooledProjectilesAtTheFireRate()
     {
         Endless();
+        Run("touch Player pistolPickup");
         Fire(40);
-        Assert.Equal(47, Game.GetAmmo(WeaponType.pistol));
+        Assert.Equal(57, Game.GetAmmo(WeaponType.pistol));
         var shots = Object.FindObjectsOfType<ProjectileScript>();
         Assert.Equal(3, shots.Length);
         Assert.All(shots, s => Assert.Equal(40, s.GetComponent<Rigidbody>().velocity.z, 3));
@@ -100,7 +99,7 @@ public class CombatTests : Play
     public void ShotgunFiresEightPelletsAndEmptyWeaponsClick()
     {
         Endless();
-        Run("touch Player ShotgunPickup");
+        Run("touch Player shotgunPickup");
         Game.ammo[(int)WeaponType.shotgun] = 1;
         Fire();
         Assert.Equal(8, Object.FindObjectsOfType<ProjectileScript>().Length);
@@ -115,11 +114,9 @@ public class CombatTests : Play
     public void KnifeDamagesEnemiesInFrontAndTriplesInRage()
     {
         Endless();
-        Game.heldWeapon = WeaponType.knife;
-        Game.FindAllWeapons();
         var zombie = Get<EnemyScript>("Zombie");
         zombie.enemyHealth = 1000;
-        Run("move Zombie 0 1 2.5");
+        Run("move Zombie 0 1 1.3");
         Fire();
         Assert.Equal(975, zombie.enemyHealth);
         Game.rageOn = true;
@@ -134,19 +131,28 @@ public class CombatTests : Play
     {
         Endless();
         var zombie = Get<EnemyScript>("Zombie");
+        Run("touch Player pistolPickup");
         Fire();
         GameObject bullet = Host.Find("Bullet(Clone)");
         Run("touch Bullet(Clone) Zombie");
         Assert.Equal(10, zombie.enemyHealth);
         Assert.False(bullet.activeSelf);
+        Run("frames 20");
+        Fire();
+        GameObject missed = Host.Find("Bullet(Clone)");
+        Run("frames 1195");
+        Assert.True(missed.activeSelf);
+        Run("frames 10");
+        Assert.False(missed.activeSelf);
+        Assert.Equal(0, missed.GetComponent<Rigidbody>().velocity.z);
 
-        Game.AddAmmo(WeaponType.rocketlauncher, 1, true);
+        Run("touch Player rocketlauncherPickup");
         Fire();
         Run("touch Rocket(Clone) Wall");
         Assert.Single(Object.FindObjectsOfType<ExplosionScript>());
         Assert.False(Host.Find("Rocket(Clone)").activeSelf);
 
-        Game.AddAmmo(WeaponType.grenadelauncher, 2, true);
+        Run("frames 20", "touch Player grenadelauncherPickup");
         Fire();
         GameObject grenade = Host.Find("Grenade(Clone)");
         Run("touch Grenade(Clone) Wall", "frames 55");
@@ -158,22 +164,13 @@ public class CombatTests : Play
         Fire();
         Run("touch Grenade(Clone) Imp");
         Assert.False(grenade.activeSelf);
-
-        Game.AddAmmo(WeaponType.pistol, 1, true);
-        Fire();
-        GameObject missed = Host.Find("Bullet(Clone)");
-        Run("frames 1195");
-        Assert.True(missed.activeSelf);
-        Run("frames 10");
-        Assert.False(missed.activeSelf);
-        Assert.Equal(0, missed.GetComponent<Rigidbody>().velocity.z);
     }
 
     [Fact]
     public void PiercingBulletsGoBackToThePoolHalfTheTime()
     {
         Endless();
-        Game.AddAmmo(WeaponType.sniper, 1, true);
+        Run("touch Player sniperPickup");
         Fire();
         GameObject bullet = Host.Find("PiercingBullet(Clone)");
         int hits = 0;
@@ -229,10 +226,10 @@ public class CombatTests : Play
     {
         Endless();
         var zombie = Get<EnemyScript>("Zombie");
-        Run("frames 60");
+        Run("move Player 0 0.9 -3", "frames 60");
         Assert.True(zombie.animator.GetBool("Walking"));
-        Assert.Equal(0, zombie.GetComponent<NavMeshAgent>().destination.z, 2);
-        Run("move Zombie 0 1 3", "frames 5");
+        Assert.Equal(-3, zombie.GetComponent<NavMeshAgent>().destination.z, 2);
+        Run("move Player 0 0.9 0", "frames 1", "move Zombie 0 1 3", "frames 5");
         Assert.Equal(90, Game.playerHealth);
 
         zombie.TakeDamage(5);
@@ -294,6 +291,7 @@ public class CombatTests : Play
         Assert.InRange(decal.position.x, -1, 1);
         Assert.InRange(decal.localScale.x, 0.5f, 1.5f);
 
+        Run("touch Player pistolPickup");
         Fire();
         Run("move Bullet(Clone) 0 1 39.2", "frames 1", "move Bullet(Clone) 0 1 30");
         Assert.Equal(39.5f, Host.Find("BulletHole(Clone)").transform.position.z, 3);

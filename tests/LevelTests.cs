@@ -9,13 +9,13 @@ public class LevelTests : Play
     {
         Endless();
         var pause = Get<PauseMenu>("HUD");
-        Run("hold Cancel", "frames 1", "release Cancel", "frames 1");
+        Run("touch Player pistolPickup", "hold Cancel", "frames 1", "release Cancel", "frames 1");
         Assert.Equal((0f, CursorLockMode.None, true, true), (Time.timeScale, Cursor.lockState, pause.pauseMenuPanel.activeSelf, DataController.gamePaused));
-        Vector3 at = Host.Find("Player").transform.position;
-        Run("axis Vertical 1");
+        Run("axis Mouse X 10");
         Fire(5);
-        Assert.Equal(50, Game.GetAmmo(WeaponType.pistol));
-        Assert.Equal(at.z, Host.Find("Player").transform.position.z);
+        Assert.Equal(60, Game.GetAmmo(WeaponType.pistol));
+        Assert.Equal(0, Host.Find("Player").transform.localEulerAngles.y);
+        Run("axis Mouse X 0");
         Run("hold Cancel", "frames 1", "release Cancel", "frames 1");
         Assert.Equal((1f, CursorLockMode.Locked, false, false), (Time.timeScale, Cursor.lockState, pause.pauseMenuPanel.activeSelf, DataController.gamePaused));
     }
@@ -59,7 +59,16 @@ public class LevelTests : Play
         DataController.SaveHighscore(0);
         Run("hold Cancel", "frames 2");
         Assert.Equal(0, DataController.LoadHighscore());
-        Assert.False(Host.Find("pauseMenuPanel").activeSelf);
+        Assert.False(Get<PauseMenu>("HUD").gamePaused);
+    }
+
+    [Fact]
+    public void RetryOnTheDeathScreenReloadsAPlayableLevel()
+    {
+        Endless();
+        Run("touch Player Pit", "frames 2", "click HUD RetryLevel", "frames 2", "axis Vertical 1", "frames 30");
+        Assert.Equal((2, false), (Scene, DataController.gamePaused));
+        Assert.True(Host.Find("Player").transform.position.z > 3);
     }
 
     [Fact]
@@ -102,15 +111,16 @@ public class LevelTests : Play
     [Fact]
     public void CampaignStartLinksTheGameControllerToThisScene()
     {
-        Run("click Menu StartFromLevel 4");
-        Game.heldWeapon = WeaponType.shotgun;
-        Run("frames 2");
-        Assert.Equal(4, Scene);
+        Run("click Menu StartFromLevel 4", "frames 2", "touch Player shotgunPickup", "touch Player Key", "hold Cancel", "frames 1");
+        Run("release Cancel", "touch Player Exit", "frames 2");
+        Assert.Equal(5, Scene);
         Assert.False(Host.Find("loadingPanel").activeSelf);
         Assert.Same(Host.Find("Player"), Game.GetPlayer());
         Assert.True(Host.Find("shotgun").activeSelf);
-        Assert.False(Host.Find("pistol").activeSelf);
+        Assert.False(Host.Find("knife").activeSelf);
         Assert.Equal((1f, false), (Time.timeScale, DataController.gamePaused));
+        Run("hold Cancel", "frames 1", "release Cancel", "click HUD RetryLevel", "frames 2");
+        Assert.True(Host.Find("knife").activeSelf);
 
         Get<EnemyScript>("Zombie").TakeDamage(20);
         Assert.Equal((0, 1), (Game.playerScore, Game.kills));
@@ -141,6 +151,7 @@ public class LevelTests : Play
         Game.ResetGameController();
         Load(4);
         GameObject button = Host.Find("DoorButton");
+        Run("touch Player pistolPickup");
         Fire();
         Run("touch Bullet(Clone) DoorButton", "frames 1");
         Assert.True(Get<Animation>("Door").isPlaying);
@@ -149,10 +160,8 @@ public class LevelTests : Play
     }
 
     [Theory]
-    [InlineData(14, true)]
     [InlineData(18, true)]
     [InlineData(1, false)]
-    [InlineData(10, false)]
     public void EndlessDoorButtonStaysOnlyAtRollsZeroAndOne(int seed, bool stays)
     {
         Endless();

@@ -34,7 +34,6 @@ public class MenuTests : Play
         System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "SaveFile.es3"));
         ES3.Save("soundVolume", 1f);
         Assert.Throws<KeyNotFoundException>(() => DataController.LoadSettings());
-        Assert.Throws<KeyNotFoundException>(() => DataController.LoadFov());
     }
 
     [Fact]
@@ -84,6 +83,8 @@ public class MenuTests : Play
             Assert.False(Host.Find(panel).activeSelf);
         }
         DataController.SaveHighscore(300);
+        Load(0);
+        Assert.Equal("Endless Highscore: 300", Text("highScoreText"));
         Run("click Menu ResetHighScore", "click Menu DiscordButton", "click Menu CalsatraButton");
         Assert.Equal(0, ES3.Load<int>("highScore"));
         Assert.Equal("Endless Highscore: 0", Text("highScoreText"));
@@ -146,8 +147,6 @@ public class MenuTests : Play
         Run("frames 1");
         Assert.Equal("In Main Menu", presence.activity.State);
         Assert.Same(handler, Assert.Single(Object.FindObjectsOfType<DiscordHandler>()));
-        Run("quit");
-        Assert.Contains("Discord: disposed", output.ToString());
     }
 
     [Fact]

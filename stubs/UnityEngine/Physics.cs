@@ -149,8 +149,6 @@ namespace UnityEngine
         public Collider collider { get; }
 
         public GameObject gameObject => collider.gameObject;
-
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -167,7 +165,7 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        /// <summary>Every collider that a sphere swept along the ray touches.</summary>
+        /// <summary>Every collider that a sphere swept along the ray touches; one it overlaps at the start is at distance 0.</summary>
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) =>
             Cast(origin, radius, direction, maxDistance, layerMask).ToArray();
 
@@ -177,7 +175,7 @@ namespace UnityEngine
             foreach (Collider c in Colliders(layerMask))
             {
                 Bounds b = c.bounds;
-                if (b.Contains(origin))
+                if (radius == 0 && b.Contains(origin))
                     continue;
                 b.Expand(2 * radius);
                 float distance = b.Intersect(ray, out Vector3 normal);
