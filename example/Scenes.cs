@@ -53,12 +53,15 @@ public static class Scenes
     /// <summary>The HUD with the pause, settings and death screens.</summary>
     static void Hud(bool campaign)
     {
-        var hud = new GameObject("HUD") { tag = "PlayerHUD" };
+        var hud = new GameObject("HUD");
         Panel(hud.AddComponent<HudScript>(), "loadingPanel", hud);
         var pause = hud.AddComponent<PauseMenu>();
         pause.campaignHud = campaign;
         foreach (string panel in new[] { "hudPanel", "pauseMenuPanel", "controlsPanel" })
             Panel(pause, panel, hud);
+        // The player's HUD: a campaign level starts with it hidden, and its PlayerWeaponFinder shows it.
+        pause.hudPanel.tag = "PlayerHUD";
+        pause.hudPanel.SetActive(!campaign);
         GameObject deathScreen = Panel(pause, "deathScreen", hud);
         foreach (string text in new[] { "deathScore", "deathKills", "deathLevels" })
             Field<Text>(pause, text, deathScreen);
@@ -154,7 +157,6 @@ public static class Scenes
             weapon.spreadFactor = 0.05f;
             weapon.audioSource = Sound(weapon.gameObject, null);
             weapon.firingSound = Clip("shot", 0.3f);
-            weapon.attackAnimation = weapon.gameObject.AddComponent<Animation>();
             weapon.muzzleFlash = weapon.gameObject.AddComponent<ParticleSystem>();
             weapon.meleeLayermask = LayerMask.GetMask("Default", "Enemy");
             weapon.meleeDamage = 25;
@@ -181,6 +183,14 @@ public static class Scenes
             go.tag = "Enemy";
             go.layer = LayerMask.NameToLayer("Enemy");
             go.AddComponent<CapsuleCollider>();
+            if (name == "Bomber")
+            {
+                // A hitbox on a child, tagged like its enemy.
+                GameObject head = Obj("BomberHead", go.transform, 0, 0.8f, 0);
+                head.tag = go.tag;
+                head.layer = go.layer;
+                Box(head, Vector3.one * 0.4f);
+            }
             go.AddComponent<Rigidbody>().isKinematic = true;
             go.AddComponent<NavMeshAgent>().stoppingDistance = name == "Imp" ? 8 : 2;
             var enemy = go.AddComponent<EnemyScript>();

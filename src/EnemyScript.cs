@@ -158,7 +158,7 @@ public class EnemyScript : MonoBehaviour
         }
         else {
             // Farther away the idle sound is throttled to every 5 s.
-            if (Time.time >= idleSoundCooldown)
+            if (!dead && Time.time >= idleSoundCooldown)
             {
                 idleSoundCooldown = Time.time + 5f;
                 enemyAudioSource.clip = enemyIdle;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's HUD; its loading panel shows while a level loads.
+/// Holds the HUD's loading panel, shown while a level loads.
 /// </summary>
 public class HudScript : MonoBehaviour
 {

@@ -148,7 +148,8 @@ public class MainMenuScript : MonoBehaviour
     public void StopAutoScroll()
     {
         scrollEnabled = false;
-        StopCoroutine(ScrollDown());
+        StopAllCoroutines();
+        scrollingDown = false;
     }
 
     void Update()

@@ -21,7 +21,8 @@ public class PlayerWeaponFinder : MonoBehaviour
         if (EnableForCampaign)
         {
             GameController.Instance.GetPlayer();
-            GameObject.FindGameObjectWithTag("PlayerHUD").SetActive(true);
+            // The HUD may start hidden, and a tag search skips inactive objects.
+            System.Array.Find(FindObjectsOfType<Transform>(true), hud => hud.tag == "PlayerHUD").gameObject.SetActive(true);
             GameController.Instance.FindAllWeapons();
             // Undoes a timeScale of 0 that a previous scene may have left set.
             Time.timeScale = 1f;

@@ -53,7 +53,7 @@ public class ProjectileScript : MonoBehaviour
             {
                 if (collision.gameObject.tag == "Enemy")
                 {
-                    var enemyscript = collision.gameObject.GetComponent<EnemyScript>();
+                    var enemyscript = collision.gameObject.GetComponentInParent<EnemyScript>();
                     if(enemyscript != null)
                     {
                         enemyscript.TakeDamage(damage);

@@ -46,7 +46,7 @@ public class Weapon : MonoBehaviour
         if(!DataController.gamePaused)
         {
             // A new attack also waits for the attack animation to finish.
-            if(Input.GetButton("Fire") && Time.time >= nextTimeToFire && !attackAnimation.isPlaying)
+            if(Input.GetButton("Fire") && Time.time >= nextTimeToFire && (attackAnimation == null || !attackAnimation.isPlaying))
             {
                 if(GameController.Instance.GetAmmo(weaponType) > 0)
                 {

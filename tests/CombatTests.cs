@@ -139,6 +139,10 @@ public class CombatTests : Play
         Assert.False(bullet.activeSelf);
         Run("frames 20");
         Fire();
+        Run("touch Bullet(Clone) BomberHead");
+        Assert.Equal(10, Get<EnemyScript>("Bomber").enemyHealth);
+        Run("frames 20");
+        Fire();
         GameObject missed = Host.Find("Bullet(Clone)");
         Run("frames 1195");
         Assert.True(missed.activeSelf);

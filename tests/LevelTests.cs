@@ -115,6 +115,7 @@ public class LevelTests : Play
         Run("release Cancel", "touch Player Exit", "frames 2");
         Assert.Equal(5, Scene);
         Assert.False(Host.Find("loadingPanel").activeSelf);
+        Assert.True(Host.Find("hudPanel").activeSelf);
         Assert.Same(Host.Find("Player"), Game.GetPlayer());
         Assert.True(Host.Find("shotgun").activeSelf);
         Assert.False(Host.Find("knife").activeSelf);

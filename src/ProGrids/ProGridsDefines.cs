@@ -33,11 +33,11 @@ namespace ProGrids
 		/// <summary>
 		/// Negative Y constraint.
 		/// </summary>
-		NegY = (22),
+		NegY = (1 << 4),
 		/// <summary>
 		/// Negative Z constraint.
 		/// </summary>
-		NegZ = (50)
+		NegZ = (1 << 5)
 	}
 
 	/// <summary>
