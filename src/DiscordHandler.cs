@@ -24,7 +24,7 @@ public class DiscordHandler : MonoBehaviour
     {
         // Unity objects turn false once destroyed, so a copy arriving from a later scene is
         // removed and the first kept.
-        if (!!Instance)
+        if (Instance)
         {
             DestroyImmediate(this.gameObject);
         }

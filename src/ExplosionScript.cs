@@ -38,8 +38,6 @@ public class ExplosionScript : MonoBehaviour
             // Reverse grows to localScale*radius, radius squared per axis, e.g. 25 for radius 5.
             temp = explosionSphere.transform.localScale*radius;
         }
-
-        Vector3 tempPos = transform.position;
     }
 
     private void OnTriggerEnter(Collider collision)

@@ -100,8 +100,7 @@ public class FPSMovement : MonoBehaviour
             Crouch();
             SlideSound();
 
-            Vector3 horizMove = characterController.velocity;
-            horizMove = new Vector3(characterController.velocity.x, 0, characterController.velocity.z);
+            Vector3 horizMove = new Vector3(characterController.velocity.x, 0, characterController.velocity.z);
             horizontalSpeed = horizMove.magnitude;
             verticalSpeed = characterController.velocity.y;
             overallSpeed = characterController.velocity.magnitude;

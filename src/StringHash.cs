@@ -14,7 +14,7 @@ internal sealed class StringHash
                 char c = s[i];
                 // The multiply overflows and wraps modulo 2^32 unless checked arithmetic is
                 // enabled.
-                h = (uint)((c ^ h) * 16777619);
+                h = (c ^ h) * 16777619;
             }
         }
         return h;
