@@ -400,8 +400,8 @@ public class EnemyScript : MonoBehaviour
     /// later; one in midair is made non-kinematic to fall.
     /// </summary>
     IEnumerator DestroyAfter() {
-        RaycastHit hit2;
-        if (Physics.Raycast(transform.position, Vector3.down, out hit2, 2f))
+        RaycastHit groundHit;
+        if (Physics.Raycast(transform.position, Vector3.down, out groundHit, 2f))
         {
             yield return new WaitForSeconds(destroyAfterSeconds);
             sinking = true;

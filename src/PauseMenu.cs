@@ -178,14 +178,14 @@ public class PauseMenu : MonoBehaviour
         headbobToggle.isOn = DataController.LoadHeadBob();
         invertMouseToggle.isOn = DataController.LoadInvertMouse();
 
-        var value = musicVolumeSlider.normalizedValue * 100;
-        musicVolumeText.text = "Music volume: " + value.ToString("0") + "%";
-        var value1 = soundVolumeSlider.normalizedValue * 100;
-        soundVolumeText.text = "Sound volume: " + value1.ToString("0") + "%";
-        var value2 = fovSlider.value;
-        fovText.text = "Field of view: " + value2; 
-        var value3 = sensitivitySlider.value;
-        sensitivityText.text = "Mouse sensitivity: " + value3;
+        var musicPercent = musicVolumeSlider.normalizedValue * 100;
+        musicVolumeText.text = "Music volume: " + musicPercent.ToString("0") + "%";
+        var soundPercent = soundVolumeSlider.normalizedValue * 100;
+        soundVolumeText.text = "Sound volume: " + soundPercent.ToString("0") + "%";
+        var fov = fovSlider.value;
+        fovText.text = "Field of view: " + fov; 
+        var sensitivity = sensitivitySlider.value;
+        sensitivityText.text = "Mouse sensitivity: " + sensitivity;
     }
 	/// <summary>
 	/// FOV and sensitivity are truncated when saved, so a slider value of 72.9 is stored as 72.
@@ -262,14 +262,14 @@ public class PauseMenu : MonoBehaviour
         // Converts the linear slider value to decibels: 1 gives 0 dB, 0.5 about -6 dB, and 0.1
         // gives -20 dB. Log10(0) is negative infinity, so the slider minimum must stay above zero.
         masterMixer.SetFloat("MusicVolume",Mathf.Log10(slider.value) * 20);
-		var value = slider.normalizedValue * 100;
-        musicVolumeText.text = "Music volume: " + value.ToString("0") + "%";
+		var percent = slider.normalizedValue * 100;
+        musicVolumeText.text = "Music volume: " + percent.ToString("0") + "%";
 	}
 
     public void SoundSliderMoved(Slider slider){
         masterMixer.SetFloat("SoundEffectVolume", Mathf.Log10(slider.value) * 20);
-		var value = slider.normalizedValue * 100;
-        soundVolumeText.text = "Sound volume: " + value.ToString("0") + "%";
+		var percent = slider.normalizedValue * 100;
+        soundVolumeText.text = "Sound volume: " + percent.ToString("0") + "%";
 	}
 
     public void FovSliderMoved(Slider slider)

@@ -74,21 +74,21 @@ public class Weapon : MonoBehaviour
             // Sweeps a sphere of radius spherecastsize 0.65 units forward and collects every
             // collider in meleeLayermask. One swing can damage several enemies, and each hit
             // collider of the same enemy deals damage again.
-            RaycastHit[] hit = Physics.SphereCastAll(projectileSpawn.transform.position, spherecastsize, transform.forward, 0.65f, meleeLayermask);
-            foreach (RaycastHit slash in hit)
+            RaycastHit[] hits = Physics.SphereCastAll(projectileSpawn.transform.position, spherecastsize, transform.forward, 0.65f, meleeLayermask);
+            foreach (RaycastHit slash in hits)
             {
-                var enemytdamage = slash.transform.GetComponentInParent<EnemyScript>();
-                if(enemytdamage != null)
+                var enemy = slash.transform.GetComponentInParent<EnemyScript>();
+                if(enemy != null)
                 {
                     PlaySound(meleeHit);
                     if (GameController.Instance.rageOn)
 					{
                         // Rage triples melee damage, so 25 becomes 75.
-                        enemytdamage.TakeDamage(meleeDamage * 3);
+                        enemy.TakeDamage(meleeDamage * 3);
                     }
                     else
 					{
-                        enemytdamage.TakeDamage(meleeDamage);
+                        enemy.TakeDamage(meleeDamage);
                     }
                 }
                 if(slash.transform.tag != "Enemy")
@@ -96,7 +96,7 @@ public class Weapon : MonoBehaviour
                     PlaySound(meleeHitMisc);
                 }
             }
-            if (hit == null)
+            if (hits == null)
             {
                 PlaySound(firingSound);
             }
@@ -117,11 +117,11 @@ public class Weapon : MonoBehaviour
                 // ammo.
                 for(int i = 0; i < 7; i++)
                 {
-                    var spawnPosition = transform.rotation;
-                    spawnPosition.x += Random.Range(-spreadFactor, spreadFactor);
-                    spawnPosition.y += Random.Range(-spreadFactor, spreadFactor);
-                    var projectiles = SimplePool.Spawn(projectile, projectileSpawn.position, spawnPosition);
-                    projectiles.GetComponent<Rigidbody>().velocity = projectiles.transform.forward * projectileSpeed;
+                    var spreadRotation = transform.rotation;
+                    spreadRotation.x += Random.Range(-spreadFactor, spreadFactor);
+                    spreadRotation.y += Random.Range(-spreadFactor, spreadFactor);
+                    var pellet = SimplePool.Spawn(projectile, projectileSpawn.position, spreadRotation);
+                    pellet.GetComponent<Rigidbody>().velocity = pellet.transform.forward * projectileSpeed;
 
                 }          
                 GameController.Instance.RemoveAmmo(weaponType,1);
