@@ -21,7 +21,7 @@ public class ChangeLevel : MonoBehaviour
             if (!campaign)
             {
                 // Endless levels always reload build index 2; campaign uses the configured index.
-                SceneManager.LoadScene(2);
+                SceneManager.LoadScene((int)SceneList.SewerLevelEndless);
 
             }
             else
